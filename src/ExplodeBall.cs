@@ -94,6 +94,7 @@ public class ExplodeBall : MonoBehaviour
             audioMgr.PlayOneShot(hitSfx);
         }
         Instantiate(explodeFx, transform.position, Quaternion.identity);
+        gameMainCam.GetComponent<CamControl>().CamShake(4, 0.4f, true, 0.05f);  //爆炸时震动镜头
         GameObject[] oneEnemyList = GameObject.FindGameObjectsWithTag("Enemy");
         List<GameObject> enemyInAtkRange = new List<GameObject>();
         for (int i = 0; i  < oneEnemyList.Length; i++) 

@@ -17,9 +17,9 @@ public class GreenheadShoot : MonoBehaviour
     private void Start()
     {
         gameSys = GameObject.Find("GameSystem-Main");  //找到挂载此脚本的游戏系统
-        // bulletAttack is static and keeps its value across scene loads, so each Start adds the
-        // level bonus again on top of the last total.
-        bulletAttack += PlayerPrefs.GetInt("plyLv") * 6;  //根据等级修改角色属性的攻击值
+        // bulletAttack is static and keeps its value across scene loads, so each run starts again
+        // from the base attack of 40 plus the level bonus.
+        bulletAttack = 40f + PlayerPrefs.GetInt("plyLv") * 6;  //根据等级修改角色属性的攻击值
     }
 
     //每一帧都会控制和检查的自动锁定系统

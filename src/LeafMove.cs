@@ -14,6 +14,7 @@ public class LeafMove : MonoBehaviour
     void Start()
     {
         ply = GameObject.Find("Greenhead");
+        plyPos = ply.transform.position;
     }
 
     // Update is called once per frame
@@ -21,8 +22,7 @@ public class LeafMove : MonoBehaviour
     {
         if(!IsInvoking("GetPlyPos") && canMove)
         {
-            // A new target is picked every 3 to 4 seconds; until the first pick plyPos is zero, so
-            // the enemy heads toward the origin.
+            // A new target is picked every 3 to 4 seconds.
             Invoke("GetPlyPos", 3f + Random.value);
         }
 
