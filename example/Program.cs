@@ -15,7 +15,7 @@ public static class Program
     {
         Scenes.Register();
         UnityEngine.SceneManagement.SceneManager.LoadScene("StartMenu");
-        Engine.Frame();
+        Engine.Run(2 * Time.deltaTime);
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {
@@ -34,7 +34,7 @@ public static class Program
         {
             case "press":
                 Press(words[1], words.Length > 2 ? words[2] : null);
-                Engine.Frame();
+                Engine.Run(2 * Time.deltaTime);
                 break;
             case "type":
                 Engine.SceneObjects.First(o => o.name == words[1]).GetComponent<Text>().text = string.Join(" ", words.Skip(2));
