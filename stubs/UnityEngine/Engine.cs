@@ -58,10 +58,14 @@ namespace UnityEngine
             now += Time.deltaTime;
             Input.down = Input.held && !Input.wasHeld;
             Input.wasHeld = Input.held;
-            foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.awoken && !b.started))
+            // Objects made by a Start start in the same frame.
+            for (List<MonoBehaviour> fresh; (fresh = Behaviours().Where(b => b.awoken && !b.started).ToList()).Count > 0;)
             {
-                behaviour.started = true;
-                Send(behaviour, "Start");
+                foreach (MonoBehaviour behaviour in fresh)
+                {
+                    behaviour.started = true;
+                    Send(behaviour, "Start");
+                }
             }
             Physics();
             foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.started))
