@@ -144,7 +144,7 @@ public static class Scenes
         redcanShoot.spawnSfx = Named<AudioClip>("redcan-shot");
         redcanShoot.isPlaySpawnSfx = true;
 
-        explodeBall = Solid("ExplodeBall", "Untagged", 0.5f);
+        explodeBall = Solid("ExplodeBall", "Untagged", 0.2f);
         explodeBall.AddComponent<Rigidbody2D>();
         ExplodeBall ball = explodeBall.AddComponent<ExplodeBall>();
         ball.hitSfx = Named<AudioClip>("explode");

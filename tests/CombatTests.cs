@@ -75,7 +75,7 @@ public class CombatTests
         Play.Act("press OnShootExplodeBall");
         Assert.False(button.interactable);
         GameObject ball = GameObject.Find("ExplodeBall(Clone)");
-        Play.EnemyBullet(ball.transform.position + new Vector3(1, 0.5f, 0), 30);
+        Play.EnemyBullet(Play.Centre + new Vector3(2, 0, 0), 30);
 
         Play.Act("wait 1");
         Assert.True(ball.transform.position.x > Play.Centre.x + 1.2f);
@@ -94,7 +94,7 @@ public class CombatTests
     {
         Play.FirstLaunch();
         Play.Arena(true, (2, 3, 0));
-        Play.Hero.transform.position = new Vector3(17.6f, 10, 0);
+        Play.Hero.transform.position = new Vector3(18.3f, 10, 0);
         Play.Act("wait 2");
         float farthest = 0;
         Play.Act("press OnShootExplodeBall");
