@@ -22,7 +22,14 @@ public static class Program
             if (line.Trim().Length > 0)
             {
                 Console.WriteLine("> " + line.Trim());
-                Act(line.Trim().Split(' '));
+                try
+                {
+                    Act(line.Trim().Split(' '));
+                }
+                catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is InvalidOperationException || e is ArgumentNullException)
+                {
+                    Console.WriteLine("cannot do that: " + line.Trim());
+                }
             }
         }
     }
