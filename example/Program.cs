@@ -48,10 +48,7 @@ public static class Program
                 Engine.Frame();
                 break;
             case "tap":
-                Engine.SetMouse(true, new Vector3(n[0], n[1], 0));
-                Engine.Frame();
-                Engine.SetMouse(false, new Vector3(n[0], n[1], 0));
-                Engine.Frame();
+                Act(new[] { "drag", words[1], words[2], words[1], words[2], "0" });
                 break;
             case "drag":
                 Engine.SetMouse(true, new Vector3(n[0], n[1], 0));

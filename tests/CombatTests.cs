@@ -101,14 +101,12 @@ public class CombatTests
         for (int i = 0; i < 30; i++)
         {
             Engine.Frame();
-            farthest = Mathf(farthest, Off(Camera.main.transform.position, Play.Hero.transform.position).magnitude);
+            farthest = System.Math.Max(farthest, Off(Camera.main.transform.position, Play.Hero.transform.position).magnitude);
         }
         Assert.True(farthest > 0.5f);
         Play.Act("wait 1");
         Assert.True(Off(Camera.main.transform.position, Play.Hero.transform.position).magnitude < 0.01f);
     }
-
-    private static float Mathf(float a, float b) => System.Math.Max(a, b);
 
     [Fact]
     public void EnemiesAttackTheHeroAndEnemyBulletsHurtBoxesButTheHerosDoNot()
