@@ -20,6 +20,7 @@ public class LeafMove : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        canMove = GameMaster.enemyCanMove;
         if(!IsInvoking("GetPlyPos") && canMove)
         {
             // A new target is picked every 3 to 4 seconds.

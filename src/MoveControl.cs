@@ -10,6 +10,13 @@ public class MoveControl : MonoBehaviour
 
     private Vector2 moveDrct;  //GreenHead角色的移动方向
 
+    // moveSpeed is static and keeps its value across scene loads, so each run starts again from
+    // the base speed.
+    void Start()
+    {
+        moveSpeed = 2.9f;
+    }
+
     // Update is called once per frame
     void Update()
     {

@@ -191,7 +191,6 @@ public class CombatTests
         Play.Act("wait 0.1");
         Assert.Equal(4.7f, MoveControl.moveSpeed);
         Assert.InRange(PlayerPrefs.GetInt("plyExp"), 12, 24);
-        MoveControl.moveSpeed = 2.9f;
     }
 
     [Fact]

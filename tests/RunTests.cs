@@ -40,7 +40,6 @@ public class RunTests
     {
         Play.FirstLaunch();
         Play.Arena(true, (2, -6, 6));
-        MoveControl.moveSpeed = 2.9f;
 
         Play.Act("drag 300 300 400 300 1");
         Vector3 moved = Play.Hero.transform.position - Play.Centre;
@@ -62,13 +61,16 @@ public class RunTests
     }
 
     [Fact]
-    public void TwoRunsInARowStartWithTheSameAttack()
+    public void TwoRunsInARowStartWithTheSameAttackAndSpeed()
     {
         Play.FirstLaunch();
         Play.Act("press StartGame");
         Assert.Equal(46f, GreenheadShoot.bulletAttack);
+        UnityEngine.Object.Instantiate(Play.Master.mapObjsGO[2], Play.Hero.transform.position, Quaternion.identity);
+        Play.Act("wait 0.1");
+        Assert.True(MoveControl.moveSpeed > 2.9f);
         Play.Act("press OnRestartRound");
-        Assert.Equal(46f, GreenheadShoot.bulletAttack);
+        Assert.Equal((46f, 2.9f), (GreenheadShoot.bulletAttack, MoveControl.moveSpeed));
     }
 
     [Fact]
@@ -180,20 +182,23 @@ public class RunTests
     public void PauseStopsTheEnemiesAndResumeLetsThemGoOn()
     {
         Play.FirstLaunch();
-        GameObject redcan = Play.Arena(false, (2, 0, 8))[0];
+        GameObject[] enemies = Play.Arena(false, (2, 0, 8), (0, -8, -8));
+        GameObject redcan = enemies[0], leaf = enemies[1];
         Play.Act("press OnPause");
+        Vector3 leafHeld = leaf.transform.position;
         Assert.True(Play.Find<Image>("SfxToggle").gameObject.activeInHierarchy);
         Play.Act("wait 3.5");
         Vector3 held = redcan.transform.position;
         int bullets = Play.Count("EnemyBullet(Clone)");
         Play.Act("wait 3");
-        Assert.Equal(held, redcan.transform.position);
+        Assert.Equal((held, leafHeld), (redcan.transform.position, leaf.transform.position));
         Assert.True(Play.Count("EnemyBullet(Clone)") <= bullets);
 
         Play.Act("press OnResume");
         Assert.False(Play.Find<Image>("SfxToggle").gameObject.activeInHierarchy);
         Play.Act("wait 3");
         Assert.NotEqual(held, redcan.transform.position);
+        Assert.NotEqual(leafHeld, leaf.transform.position);
     }
 
     [Fact]
