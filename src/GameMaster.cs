@@ -184,7 +184,7 @@ public class GameMaster : MonoBehaviour
 
                 if (objRecord <= mapObjsGO.Length - 1)  //但我们需要特定设定这个范围的障碍物属于高概率的地图障碍物
                 {  //一个小轮盘，每转动一次就会抽查一个障碍物。
-                    Instantiate(mapObjsGO[objRecord], (Vector3)positionPool[tempRandIndex], Quaternion.identity);  //生成
+                    Instantiate(mapObjsGO[objRecord], (Vector3)positionPool[tempRandIndex], Quaternion.identity).transform.SetParent(mapHolder);  //生成
                     mapObjsData.Add(positionPool[tempRandIndex]);  //将障碍物的坐标添加进障碍物的数据库中
                     positionPool.RemoveAt(tempRandIndex);  //从对话池子中移除该被选中的位置。
                     break;  //跳出循环体，并重新选择新的位置。
@@ -340,9 +340,9 @@ public class GameMaster : MonoBehaviour
                     HPControl plyHPC = playerGameobj.GetComponent<HPControl>();
                     if (plyHPC.hp < plyHPC.maxHP)  //如果玩家的生命值没满，那么按照玩家的HealAmount参数进行比例恢复（可能溢出）
                     {
-                        // When HP is at or below level times healAmount, that full amount is
-                        // healed and may pass maxHP; otherwise only the gap to maxHP is healed.
-                        if (plyHPC.hp <= (int)(PlayerPrefs.GetInt("plyLv") * plyHPC.healAmount))  //如果所剩生命不足则规定，那么就会回复满
+                        // When the missing HP is at least level times healAmount, that full amount
+                        // is healed; otherwise only the gap to maxHP is healed.
+                        if (plyHPC.maxHP - plyHPC.hp >= (int)(PlayerPrefs.GetInt("plyLv") * plyHPC.healAmount))  //如果所剩生命不足则规定，那么就会回复满
                         {
                             plyHPC.OnBeingHealed((int)(PlayerPrefs.GetInt("plyLv") * plyHPC.healAmount));
                         }

@@ -120,13 +120,13 @@ public class RunTests
         GameMaster master = Play.Master;
         float[] hp = master.enemiesGO.Select(e => e.GetComponent<HPControl>().maxHP).ToArray();
         float[] atk = master.enemiesGO.Select(e => e.GetComponent<EnemyAttackPublic>().attackNum).ToArray();
-        Play.HeroHP.hp = 200;
+        Play.HeroHP.hp = Play.HeroHP.maxHP - 10;
 
         last[0].GetComponent<HPControl>().hp = 0;
         Play.Act("wait 0.1");
         Assert.Equal(1, GameMaster.roundsNum);
         Assert.Contains(Engine.SceneObjects, o => o.GetComponent<Text>()?.text == "<color=#ff3506>下一波攻击</color>");
-        Assert.Equal(Play.HeroHP.maxHP, Play.HeroHP.hp);
+        Assert.Equal(Play.HeroHP.maxHP - 5, Play.HeroHP.hp);
         Assert.False(Play.HeroHP.isAttackable);
         Assert.True(Play.Find<Image>("InvulnerableIcon").gameObject.activeSelf);
         for (int i = 0; i < hp.Length; i++)
@@ -154,14 +154,19 @@ public class RunTests
     public void EveryFifthWaveTheMapGrowsByTwo()
     {
         Play.FirstLaunch();
-        GameObject[] last = Play.Arena(true, (2, 5, 0));
+        Play.Load("Main");
+        GameObject[] obstacles = Engine.SceneObjects.Where(o => o.tag == "Boxes" || o.tag == "PhysObjs").ToArray();
         GameMaster.roundsNum = 4;
-        last[0].GetComponent<HPControl>().hp = 0;
+        foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
+        {
+            enemy.GetComponent<HPControl>().hp = 0;
+        }
         Play.Act("wait 0.1");
         Assert.Equal((22, 22), (Play.Master.mapMaxSizX, Play.Master.mapMaxSizY));
         Assert.Equal(84, GameObject.FindGameObjectsWithTag("Walls").Length);
         Assert.Equal(484, Play.Count("Floor(Clone)"));
         Assert.Single(Engine.SceneObjects, o => o.name == "Map");
+        Assert.All(obstacles, o => Assert.True(o == null));
     }
 
     [Fact]
