@@ -86,11 +86,11 @@ public class CamControl : MonoBehaviour
 
         localShakeSpeed -= localShakeFadeSpd;
 
-        // Snaps to the player's position, including its z, once the count is reached; the Update
-        // follow takes over after the last call.
+        // Snaps to the player's position, keeping the camera's depth, once the count is reached;
+        // the Update follow takes over after the last call.
         if (localShakeNowTimes >= localShakeMaxTimes)
         {
-            transform.position = ply.transform.position;
+            transform.position = new Vector3(ply.transform.position.x, ply.transform.position.y, localShakeInitPos.z);
         }
         
     }

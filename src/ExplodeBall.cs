@@ -41,7 +41,7 @@ public class ExplodeBall : MonoBehaviour
         localTakenBullet = 0;
         localAttack = 50;
         // An 8-second fuse. While it is pending it also acts as the live flag checked in
-        // OnTriggerEnter2D, so no triggers are handled once it has fired.
+        // OnTriggerEnter2D, so no triggers are handled once it has fired or the ball has burst.
         Invoke("NotDestroyed", 8.0f);
         rig = GetComponent<Rigidbody2D>();
         rig.velocity = transform.right * -1.4f;
@@ -88,6 +88,7 @@ public class ExplodeBall : MonoBehaviour
     /// </summary>
     private void OnHitted()
     {
+        CancelInvoke("NotDestroyed");
         // A missing key reads as 0, so sound plays unless muting was saved.
         if (PlayerPrefs.GetInt("settingSfxMuted") == 0)
         {

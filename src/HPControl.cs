@@ -20,7 +20,7 @@ public class HPControl : MonoBehaviour
         if (this.gameObject.tag == "Enemy")
         {
             // Bottom edge of the renderer, used to place the spawn effect at the enemy's feet.
-            float _tempY = this.gameObject.GetComponent<Renderer>().bounds.size.y * this.gameObject.transform.localScale.y / -2f
+            float _tempY = this.gameObject.GetComponent<Renderer>().bounds.size.y / -2f
                 + this.gameObject.transform.position.y;
             Vector2 enemySpawnPos = new Vector2(this.gameObject.transform.position.x, _tempY);
             GameObject spawnFX = Instantiate(enemySpawnFX, enemySpawnPos, Quaternion.identity);

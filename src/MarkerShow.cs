@@ -17,7 +17,7 @@ public class MarkerShow : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        float _tempY = markerActor.GetComponent<Renderer>().bounds.size.y * markerActor.transform.localScale.y / -2f
+        float _tempY = markerActor.GetComponent<Renderer>().bounds.size.y / -2f
             + markerActor.transform.position.y;
         Vector3 _markerActorPos = markerActor.transform.position;
         this.transform.position = new Vector3(_markerActorPos.x, _tempY - 0.1f, _markerActorPos.z);  //标志实时显示在被瞄准的怪物脚底下
@@ -29,7 +29,7 @@ public class MarkerShow : MonoBehaviour
         markerActor = _showactor;  //实现计划1
         markerSelf = this.gameObject;  //实现计划2
 
-        float _tempY = markerActor.GetComponent<Renderer>().bounds.size.y * markerActor.transform.localScale.y / -2f
+        float _tempY = markerActor.GetComponent<Renderer>().bounds.size.y / -2f
             + markerActor.transform.position.y;
         Vector3 _markerActorPos = markerActor.transform.position;
         this.transform.position = new Vector3(_markerActorPos.x, _tempY - 0.1f, _markerActorPos.z);  //实施计划3

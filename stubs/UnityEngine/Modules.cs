@@ -92,7 +92,8 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public Bounds bounds = new Bounds(Vector3.zero, new Vector3(1, 1, 0));
+        /// <summary>A unit sprite in world space, as Unity gives it: around the object, scaled by it.</summary>
+        public Bounds bounds => new Bounds(transform.position, new Vector3(Math.Abs(transform.localScale.x), Math.Abs(transform.localScale.y), 0));
     }
 
     public class AudioClip : Object
