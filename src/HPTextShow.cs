@@ -26,6 +26,13 @@ public class HPTextShow : MonoBehaviour
         // repositioning stop.
         if (!IsInvoking("OnDestroy"))  //怪物没死
         {
+            // A unit removed without dying, such as a box cleared with the old map, takes its
+            // label with it.
+            if (localGameobj == null)
+            {
+                Destroy(this.gameObject);
+                return;
+            }
             if (localGObjHPC.hp > 0)
             {
                 showHPText.text = "<color=#" + localColor + ">"

@@ -13,10 +13,16 @@ public class MarkerShow : MonoBehaviour
 
     /// <summary>
     /// Reads markerActor every frame, so a target must be cleared together with destroying the
-    /// marker when it dies.
+    /// marker when it dies; a target removed without dying, such as a rock cleared with the old
+    /// map, takes the marker with it.
     /// </summary>
     private void Update()
     {
+        if (markerActor == null)
+        {
+            Destroy(this.gameObject);
+            return;
+        }
         float _tempY = markerActor.GetComponent<Renderer>().bounds.size.y / -2f
             + markerActor.transform.position.y;
         Vector3 _markerActorPos = markerActor.transform.position;

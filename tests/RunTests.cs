@@ -154,8 +154,15 @@ public class RunTests
     public void EveryFifthWaveTheMapGrowsByTwo()
     {
         Play.FirstLaunch();
-        Play.Load("Main");
-        GameObject[] obstacles = Engine.SceneObjects.Where(o => o.tag == "Boxes" || o.tag == "PhysObjs").ToArray();
+        do
+        {
+            Play.Load("Main");
+        }
+        while (GameObject.FindGameObjectsWithTag("PhysObjs").Length == 0);
+        Vector3 rock = Camera.main.WorldToScreenPoint(GameObject.FindGameObjectsWithTag("PhysObjs")[0].transform.position);
+        Play.Act($"tap {rock.x} {rock.y}");
+        Assert.Equal("PhysObjs", MarkerShow.markerActor.tag);
+        GameObject[] obstacles = Engine.SceneObjects.Where(o => o.tag == "Boxes" || o.tag == "PhysObjs" || o.name == "HPLabel(Clone)").ToArray();
         GameMaster.roundsNum = 4;
         foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
         {
@@ -166,6 +173,8 @@ public class RunTests
         Assert.Equal(84, GameObject.FindGameObjectsWithTag("Walls").Length);
         Assert.Equal(484, Play.Count("Floor(Clone)"));
         Assert.Single(Engine.SceneObjects, o => o.name == "Map");
+        Play.Act("wait 3");
+        Assert.Equal(0, Play.Count("LockMarker(Clone)"));
         Assert.All(obstacles, o => Assert.True(o == null));
     }
 
