@@ -26,8 +26,7 @@ public class AttackUp : MonoBehaviour
             float addPer = Random.Range(5, 21) / 100f;
             // Truncates to an int, so with a bullet attack of 40 and addPer 0.15 the gain is 6;
             // below 5 attack a 20% roll still gives 0.
-            int addAtkNum = (int)((GreenheadShoot.bulletAttack) * (addPer));
-            addAtk = addAtkNum;
+            addAtk = (int)(GreenheadShoot.bulletAttack * addPer);
 
             int localLv = PlayerPrefs.GetInt("plyLv");
             // The cap grows with level and round; level 3 in round 2 gives 3 * 55 * 2 = 330.

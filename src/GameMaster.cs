@@ -184,7 +184,7 @@ public class GameMaster : MonoBehaviour
 
                 if (objRecord <= mapObjsGO.Length - 1)  //但我们需要特定设定这个范围的障碍物属于高概率的地图障碍物
                 {  //一个小轮盘，每转动一次就会抽查一个障碍物。
-                    Instantiate(mapObjsGO[objRecord], (Vector3)positionPool[tempRandIndex], Quaternion.identity).transform.SetParent(mapHolder);  //生成
+                    Instantiate(mapObjsGO[objRecord], positionPool[tempRandIndex], Quaternion.identity).transform.SetParent(mapHolder);  //生成
                     mapObjsData.Add(positionPool[tempRandIndex]);  //将障碍物的坐标添加进障碍物的数据库中
                     positionPool.RemoveAt(tempRandIndex);  //从对话池子中移除该被选中的位置。
                     break;  //跳出循环体，并重新选择新的位置。

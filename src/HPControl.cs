@@ -23,7 +23,7 @@ public class HPControl : MonoBehaviour
             float _tempY = this.gameObject.GetComponent<Renderer>().bounds.size.y / -2f
                 + this.gameObject.transform.position.y;
             Vector2 enemySpawnPos = new Vector2(this.gameObject.transform.position.x, _tempY);
-            GameObject spawnFX = Instantiate(enemySpawnFX, enemySpawnPos, Quaternion.identity);
+            Instantiate(enemySpawnFX, enemySpawnPos, Quaternion.identity);
         }
         else if(this.gameObject.tag == "Boxes")
         {

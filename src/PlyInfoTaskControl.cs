@@ -45,12 +45,12 @@ public class PlyInfoTaskControl : MonoBehaviour
             // lvUpValues is read as cumulative totals, and the bar shows progress within the
             // current level. Thresholds 100 and 250 at Lv.2 with 175 exp give (175-100)/(250-100)
             // = 0.5. plyLV must be between 1 and lvUpValues.Length.
-            expBarFiller.fillAmount = ((float)plyEXP - (float)ExpController.lvUpValues[plyLV - 2]) / ((float)ExpController.lvUpValues[plyLV - 1] - (float)ExpController.lvUpValues[plyLV - 2]);
+            expBarFiller.fillAmount = ((float)plyEXP - ExpController.lvUpValues[plyLV - 2]) / ((float)ExpController.lvUpValues[plyLV - 1] - ExpController.lvUpValues[plyLV - 2]);
         }
         else
         {
             // Level 1 has no lower threshold, so progress counts from zero.
-            expBarFiller.fillAmount = (float)plyEXP / (float)ExpController.lvUpValues[plyLV - 1];
+            expBarFiller.fillAmount = (float)plyEXP / ExpController.lvUpValues[plyLV - 1];
         }
 
         // 文本内容显示
