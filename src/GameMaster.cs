@@ -318,13 +318,13 @@ public class GameMaster : MonoBehaviour
 
                     for (int i = 0; i < enemiesGO.Length; i++)  //生成新怪之后，所有小怪的生命值都增加一定的范围。
                     {
-                        HPControl _tmepHPC = enemiesGO[i].GetComponent<HPControl>();
+                        HPControl _tempHPC = enemiesGO[i].GetComponent<HPControl>();
                         // Integer Random.Range(5, 9) gives 5..8, so max HP grows 5 to 8 percent
                         // per wave, e.g. 100 becomes 105 to 108 after truncation.
                         float _tempFloat = Random.Range(5, 9) / 100f + 1;
-                        int _tempNum = (int)(_tmepHPC.maxHP * _tempFloat);
-                        _tmepHPC.maxHP = _tempNum;
-                        _tmepHPC.hp = _tempNum;
+                        int _tempNum = (int)(_tempHPC.maxHP * _tempFloat);
+                        _tempHPC.maxHP = _tempNum;
+                        _tempHPC.hp = _tempNum;
                     }
 
                     // One factor of 8 to 17 percent shared by all enemy types this wave; the int
@@ -332,9 +332,9 @@ public class GameMaster : MonoBehaviour
                     float _tempFloat1 = Random.Range(8, 18) / 100f + 1;
                     for (int i = 0; i < enemiesGO.Length; i++)  //生成新怪之后，所有小怪的攻击值都增加一定的范围。
                     {
-                        EnemyAttackPublic _tmepEAP = enemiesGO[i].GetComponent<EnemyAttackPublic>();
-                        int _tempNum = (int)(_tmepEAP.attackNum * _tempFloat1);
-                        _tmepEAP.attackNum = _tempNum;
+                        EnemyAttackPublic _tempEAP = enemiesGO[i].GetComponent<EnemyAttackPublic>();
+                        int _tempNum = (int)(_tempEAP.attackNum * _tempFloat1);
+                        _tempEAP.attackNum = _tempNum;
                     }
 
                     HPControl plyHPC = playerGameobj.GetComponent<HPControl>();

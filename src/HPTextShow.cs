@@ -49,10 +49,10 @@ public class HPTextShow : MonoBehaviour
             
 
             //实时把显示文字的画布定位在对应怪物头顶上
-            float testVal = localGameobj.GetComponent<Renderer>().bounds.size.y / 2f
+            float headY = localGameobj.GetComponent<Renderer>().bounds.size.y / 2f
                         + localGameobj.transform.position.y;
             Vector3 anchor = localGameobj.transform.position;
-            this.transform.position = new Vector3(anchor.x, testVal + 0.1f, anchor.z);
+            this.transform.position = new Vector3(anchor.x, headY + 0.1f, anchor.z);
         }
     }
 

@@ -19,12 +19,12 @@ public class WeaponControl: MonoBehaviour
         {
             // The vector runs from the target to the weapon, so transform.right points away from
             // the target; the y flip then keeps the sprite upright for either side.
-            Vector2 _chkDis = this.transform.position - MarkerShow.markerActor.transform.position;
-            _chkDis = _chkDis.normalized;
-            this.transform.right = _chkDis;
+            Vector2 _aimDrct = this.transform.position - MarkerShow.markerActor.transform.position;
+            _aimDrct = _aimDrct.normalized;
+            this.transform.right = _aimDrct;
 
             //根据指向判断是否翻转武器的图片（使武器的指向更好看）
-            if (_chkDis.x > 0)
+            if (_aimDrct.x > 0)
             {
                 this.transform.localScale = new Vector3(1, 1, 0);
             }
